@@ -227,12 +227,12 @@ namespace jSLCore.Utility.Extensions
 
         public static string ToHHMMSS(this TimeSpan ts)
         {
-            // Minutes are not padded and hours are shown only when above zero: 1h 5m 7s gives
-            // "1:05:07", 5m 7s gives "5:07". Days are dropped.
+            // Minutes get two digits when hours are shown, and hours are shown only when above
+            // zero: 1h 5m 7s gives "1:05:07", 5m 7s gives "5:07". Days are dropped.
             string result = string.Format("{0}:{1}", ts.Minutes, ts.Seconds.ToString().PadLeft(2, '0'));
             if (ts.Hours > 0)
             {
-                result = ts.Hours + ":" + result;
+                result = ts.Hours + ":" + result.PadLeft(5, '0');
             }
             return result;
         }
