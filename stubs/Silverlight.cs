@@ -1,5 +1,5 @@
 // Stand-in for the Silverlight runtime, which cannot be had here: only the members that
-// jSLCore calls. BitmapImage keeps the bytes it is given and decodes nothing.
+// jSLCore calls. BitmapImage reads the bytes it is given and decodes nothing.
 using System.IO;
 
 namespace System.Windows
@@ -22,14 +22,10 @@ namespace System.Windows.Media.Imaging
 {
     public class BitmapImage : System.Windows.Media.ImageSource
     {
-        private byte[] _source;
-
         public void SetSource(Stream streamSource)
         {
             // The stream is read to its end before returning, so the caller may close it.
-            MemoryStream copy = new MemoryStream();
-            streamSource.CopyTo(copy);
-            _source = copy.ToArray();
+            streamSource.CopyTo(Stream.Null);
         }
     }
 }
